@@ -1,0 +1,19 @@
+using System.ServiceModel;
+
+namespace KactusDiscovery
+{
+    // Abre el canal WCF (net.tcp) hacia el servidor de aplicaciones Kactus:
+    // valueA es el servidor, valueB el puerto y el servicio lleva el nombre del contrato sin su "I".
+    public class ServiceWrapper<T>
+    {
+        public T Channel { get; private set; }
+
+        public ServiceWrapper(string valueA, string valueB)
+        {
+            string servicio = typeof(T).Name.Substring(1);
+            EndpointAddress direccion = new EndpointAddress(string.Format("net.tcp://{0}:{1}/{2}", valueA, valueB, servicio));
+            ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), direccion);
+            this.Channel = factory.CreateChannel();
+        }
+    }
+}
