@@ -17,10 +17,10 @@ namespace KactusBDAdmin.Tests
             this.host.Close();
         }
 
-        static KGnCword Conectado(string puerto = Puerto)
+        static KGnCword Conectado()
         {
             KGnCword kactus = new KGnCword();
-            kactus.Set_Appserver("localhost", puerto);
+            kactus.Set_Appserver("localhost", Puerto);
             object datos;
             string error;
             Assert.Equal(0, kactus.ProgramLogin(new object[] { "ana", "clave" }, out datos, out error));
