@@ -12,7 +12,7 @@ namespace KGnCwordWCF
         public static ServiceHost Abrir(string puerto)
         {
             ServiceHost host = new ServiceHost(typeof(KGnCwordWCF));
-            host.AddServiceEndpoint(typeof(IKGnCwordWCF), new NetTcpBinding(SecurityMode.None), "net.tcp://localhost:" + puerto + "/KGnCwordWCF");
+            host.AddServiceEndpoint(typeof(IKGnCwordWCF), new NetTcpBinding(SecurityMode.Transport), "net.tcp://localhost:" + puerto + "/KGnCwordWCF");
             host.Open();
             return host;
         }

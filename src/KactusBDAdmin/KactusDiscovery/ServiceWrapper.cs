@@ -4,6 +4,7 @@ namespace KactusDiscovery
 {
     // Abre el canal WCF (net.tcp) hacia el servidor de aplicaciones Kactus:
     // valueA es el servidor, valueB el puerto y el servicio lleva el nombre del contrato sin su "I".
+    // El canal va con seguridad de transporte (credenciales de Windows, firmado y cifrado).
     public class ServiceWrapper<T>
     {
         public T Channel { get; private set; }
@@ -12,7 +13,7 @@ namespace KactusDiscovery
         {
             string servicio = typeof(T).Name.Substring(1);
             EndpointAddress direccion = new EndpointAddress(string.Format("net.tcp://{0}:{1}/{2}", valueA, valueB, servicio));
-            ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), direccion);
+            ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.Transport), direccion);
             this.Channel = factory.CreateChannel();
         }
     }
