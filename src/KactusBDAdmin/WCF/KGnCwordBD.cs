@@ -16,8 +16,8 @@ namespace KGnCwordBD
         object g_data_in;
         object g_data_out;
         string g_Txterror;
-        string g_valueA;
-        string g_valueB;
+        string g_servidor;
+        string g_puerto;
         string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 
 
@@ -241,7 +241,7 @@ namespace KGnCwordBD
 
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_servidor, g_puerto);
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
             {
                 throw new COMException(g_Txterror);
@@ -250,8 +250,8 @@ namespace KGnCwordBD
 
         public void Set_Appserver(string valueA, string valueB)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_servidor = valueA;
+            g_puerto = valueB;
 
             ServiceWrapper<KGnCwordBD.ServiceReference.IKGnCwordWCF> channelFactory = new ServiceWrapper<KGnCwordBD.ServiceReference.IKGnCwordWCF>(valueA, valueB);
             com = channelFactory.Channel;
