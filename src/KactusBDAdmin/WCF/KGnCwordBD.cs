@@ -253,7 +253,7 @@ namespace KGnCwordBD
             g_servidor = valueA;
             g_puerto = valueB;
 
-            ServiceWrapper<KGnCwordBD.ServiceReference.IKGnCwordWCF> channelFactory = new ServiceWrapper<KGnCwordBD.ServiceReference.IKGnCwordWCF>(valueA, valueB);
+            ServiceWrapper<IKGnCwordWCF> channelFactory = new ServiceWrapper<IKGnCwordWCF>(valueA, valueB);
             com = channelFactory.Channel;
         }
         
@@ -315,7 +315,7 @@ namespace KGnCwordBD
 
         public int Generic(object pDataIN, out object pDataOUT)
         {
-            object[] arrayParameters =  pDataIN as DBNull != null ? new object[1] { "" } : (object[])pDataIN;
+            object[] arrayParameters = pDataIN is DBNull ? new object[1] { "" } : (object[])pDataIN;
             try
             {
                 object[] o_data_out;
@@ -346,8 +346,7 @@ namespace KGnCwordBD
         {
             try
             {
-                DateTime returnFecha = com.BuscarFechaServidor();
-                return returnFecha;
+                return com.BuscarFechaServidor();
             }
             catch (FaultException ex)
             {
@@ -425,8 +424,7 @@ namespace KGnCwordBD
             try
             {
                 object[] arrayParameters = (object[])pDataIN;
-                int returnS = this.com.GenerarRMT(arrayParameters);
-                return returnS;
+                return this.com.GenerarRMT(arrayParameters);
             }
             catch (FaultException ex)
             {

@@ -1,4 +1,3 @@
-using KGnCwordBD.ServiceReference;
 using System;
 using System.CodeDom.Compiler;
 using System.ServiceModel;
